@@ -229,8 +229,9 @@ public static class Example
 
     static void Animate(Animator a)
     {
-        bool attack = a.state != null && a.state.StartsWith("attack");
-        if (a.state == null || !Clips.TryGetValue(attack ? "attack" : a.state, out var clip)) return;
+        if (a.state == null) return;
+        bool attack = a.state.StartsWith("attack");
+        if (!Clips.TryGetValue(attack ? "attack" : a.state, out var clip)) return;
         float t = Time.time - a.stateTime;
         float before = played.TryGetValue(a, out var p) && p.start == a.stateTime ? p.t : -1;
         played[a] = (a.stateTime, t);
