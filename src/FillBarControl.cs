@@ -20,6 +20,7 @@ public class FillBarControl : MonoBehaviour {
 
         t.text = currentTime + "";
         bar.fillAmount = 1;
+        StopAllCoroutines();
         StartCoroutine(countDown(delaytime));
     }
     IEnumerator countDown(float delaytime)

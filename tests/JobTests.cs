@@ -215,6 +215,10 @@ public class JobTests
         Assert.Equal((State.run, 0f), (e1.enemyState, e1.transform.eulerAngles.y));
         Until(() => e1.enemyState == State.attack);
         Assert.InRange(e1.transform.position.x, 0, 1.5f);
+        // The attack's end, with the player still in range in front, starts the next attack.
+        float start = e1.animator.stateTime;
+        Until(() => e1.animator.stateTime != start);
+        Assert.Equal(State.attack, e1.enemyState);
         Until(() => Hp < 1);
         var e2 = Spawn<EnemyControl>(1, -1);
         Assert.Equal(180, e2.transform.eulerAngles.y);
@@ -232,6 +236,10 @@ public class JobTests
         Example.Frames(0.5f);
         Assert.True(e7.par.position.x < 5);
         Until(() => e7.animator.state == "attack");
+        start = e7.animator.stateTime;
+        Until(() => e7.animator.stateTime != start);
+        Assert.Equal("attack", e7.animator.state);
+        Player.position = new Vector3(-10, 1, 0);
         Until(() => e7.animator.state == "run");
         e7.hit(1000);
         Example.Frames(1);
@@ -269,6 +277,7 @@ public class JobTests
         Assert.Equal(new[] { 1, 2, 3, 4 }, seen.Distinct().OrderBy(s => s));
         Assert.DoesNotContain(seen.Zip(seen.Skip(1)), p => p.First >= 3 && p.Second >= 3);
         Assert.True(top > 1);
+        Player.position = new Vector3(-50, 1, 0);
         Until(() => e8.rb2d.velocity.y == 0 && e8.enemyState == State.run);
         Assert.Equal(1, e8.transform.position.y, 2);
     }
@@ -386,5 +395,11 @@ public class JobTests
         Example.Frames(2);
         Assert.Equal(("0.5", false), (bar.t.text, bar.gameObject.activeSelf));
         Assert.Equal(0.2f, bar.bar.fillAmount, 3);
+        // A second call restarts the countdown instead of running a second one beside it.
+        bar.CallStart(3);
+        Example.Frames(0.5f);
+        bar.CallStart(3);
+        Example.Frames(2.6f);
+        Assert.Equal(("1", true), (bar.t.text, bar.gameObject.activeSelf));
     }
 }
