@@ -44,18 +44,18 @@ public class CreateEnemyControl : MonoBehaviour
         }
         // Starts at -1, so the first call reads wave 0.
         countTurn++;
-        TextAsset bindata = Resources.Load("map" + (PlayerPrefs.GetInt("slmap") + 1)) as TextAsset;
+        TextAsset mapAsset = Resources.Load("map" + (PlayerPrefs.GetInt("slmap") + 1)) as TextAsset;
         // Each line is a stage, ';' splits its waves and ',' splits Enemy indices, so "0,1;2" is
         // two waves.
-        string[] map = bindata.text.Split('\n');
+        string[] map = mapAsset.text.Split('\n');
         if (countMap >= map.Length)
         {
             GameManagerDemo.Instance.WinCall();
             PlayerPrefs.SetInt("unlock", PlayerPrefs.GetInt("unlock", 1) + 1);
             return;
         }
-        string[] hang = map[countMap].ToString().Split(';');
-        if (countTurn >= hang.Length)
+        string[] waves = map[countMap].ToString().Split(';');
+        if (countTurn >= waves.Length)
         {
             countTurn = -1;
             countMap++;
@@ -77,11 +77,11 @@ public class CreateEnemyControl : MonoBehaviour
         }
         else
         {
-            string[] dau = hang[countTurn].ToString().Split(',');
-            CountEnemy = dau.Length;
-            for (int i = 0; i < dau.Length; i++)
+            string[] wave = waves[countTurn].ToString().Split(',');
+            CountEnemy = wave.Length;
+            for (int i = 0; i < wave.Length; i++)
             {
-                GameObject go = Instantiate(Enemy[System.Convert.ToInt32(dau[i].ToString())]);
+                GameObject go = Instantiate(Enemy[System.Convert.ToInt32(wave[i].ToString())]);
                 // Spawns within 8 units either side of the trigger.
                 go.GetComponent<EnemyControl>().Init(Random.Range(CreateQuai-8, CreateQuai+8), CreateQuai);
             }

@@ -60,9 +60,9 @@ public class E3Control : EnemyControl
 		// Instantiate with only the prefab places the copy at the prefab's own transform.
 		// Placement therefore depends on Init. Each call makes a new instance, and nothing here
 		// caps the count.
-		GameObject gameObject = Object.Instantiate(Arrow);
+		GameObject arrow = Instantiate(Arrow);
 		// Arrow must carry an arrowE3Control. Otherwise GetComponent returns null and Init throws.
-		gameObject.GetComponent<arrowE3Control>().Init(PosAttack, this);
+		arrow.GetComponent<arrowE3Control>().Init(PosAttack, this);
 	}
 
 	public override void hit(float value)

@@ -40,10 +40,10 @@ public class E6BatControl : EnemyControl
 
 	private void CreateBullet()
 	{
-		GameObject gameObject = Object.Instantiate(Arrow);
+		GameObject bullet = Instantiate(Arrow);
 		// Arrow must carry a bulletE6Control. Otherwise GetComponent returns null and Init throws.
 		// Each call makes a new instance.
-		gameObject.GetComponent<bulletE6Control>().Init(PosAttack, this);
+		bullet.GetComponent<bulletE6Control>().Init(PosAttack, this);
 	}
 
 	private void OnRun()

@@ -130,7 +130,7 @@ public class E7Control : EnemyControl
 	/// <summary>
 	/// Public entry to the protected des(), reached through e7ParControl.
 	/// </summary>
-	public void d()
+	public void CallDes()
 	{
 		des();
 	}

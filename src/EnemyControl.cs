@@ -283,8 +283,8 @@ public class EnemyControl : MonoBehaviour
 
 
         // The upper bound is exclusive for ints, so this drops 2 or 3 coins.
-        int listCoin = Random.Range(2, 4);
-        for (int i = 0; i < listCoin; i++)
+        int countCoin = Random.Range(2, 4);
+        for (int i = 0; i < countCoin; i++)
         {
 
             GameObject objCoin = Instantiate(coin);

@@ -14,6 +14,6 @@ public class e7ParControl : MonoBehaviour
 
 	public void des()
 	{
-		e7.d();
+		e7.CallDes();
 	}
 }

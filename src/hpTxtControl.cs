@@ -2,11 +2,11 @@ using UnityEngine;
 using UnityEngine.UI;
 public class hpTxtControl : MonoBehaviour {
     public Text tz;
-    public void Init(Vector3 pos, float t, bool isPl)
+    public void Init(Vector3 pos, float value, bool isPl)
     {
         Debug.Log(pos);
         // Shown as a loss, so 12 becomes "-12".
-        tz.text = "-" + t;
+        tz.text = "-" + value;
         transform.position = pos;
         // Only player damage is recoloured; other text keeps its set colour.
         if (isPl)
