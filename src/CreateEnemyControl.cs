@@ -54,7 +54,7 @@ public class CreateEnemyControl : MonoBehaviour
             PlayerPrefs.SetInt("unlock", PlayerPrefs.GetInt("unlock", 1) + 1);
             return;
         }
-        string[] waves = map[countMap].ToString().Split(';');
+        string[] waves = map[countMap].Split(';');
         if (countTurn >= waves.Length)
         {
             countTurn = -1;
@@ -77,11 +77,11 @@ public class CreateEnemyControl : MonoBehaviour
         }
         else
         {
-            string[] wave = waves[countTurn].ToString().Split(',');
+            string[] wave = waves[countTurn].Split(',');
             CountEnemy = wave.Length;
             for (int i = 0; i < wave.Length; i++)
             {
-                GameObject go = Instantiate(Enemy[System.Convert.ToInt32(wave[i].ToString())]);
+                GameObject go = Instantiate(Enemy[System.Convert.ToInt32(wave[i])]);
                 // Spawns within 8 units either side of the trigger.
                 go.GetComponent<EnemyControl>().Init(Random.Range(CreateQuai-8, CreateQuai+8), CreateQuai);
             }
