@@ -100,7 +100,7 @@ public class E6BatControl : EnemyControl
 		}
 		if (Mathf.Abs(base.transform.position.x - PlayerControl.Instance.transform.position.x) <= distanceAttack)
 		{
-			if ((0f - base.transform.position.x + PlayerControl.Instance.transform.position.x) / base.transform.right.x < 0f)
+			if ((PlayerControl.Instance.transform.position.x - base.transform.position.x) / base.transform.right.x < 0f)
 			{
 				OnAttack();
 				return;

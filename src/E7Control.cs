@@ -91,7 +91,7 @@ public class E7Control : EnemyControl
 		}
 		if (Mathf.Abs(par.position.x - PlayerControl.Instance.transform.position.x) <= distanceAttack)
 		{
-			if ((0f - par.position.x + PlayerControl.Instance.transform.position.x) / par.right.x < 0f)
+			if ((PlayerControl.Instance.transform.position.x - par.position.x) / par.right.x < 0f)
 			{
 				OnAttack();
 				return;
