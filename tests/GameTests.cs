@@ -10,12 +10,12 @@ using State = EnemyControl.EnemyState;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// One test for each job of JOBS.md, then the rules it rests on, through the example's scenes.
-public class JobTests
+// One test for each thing the game does, then the rules it rests on, through the example's scenes.
+public class GameTests
 {
     readonly StringWriter log = new StringWriter();
 
-    public JobTests()
+    public GameTests()
     {
         Engine.Clear();
         PlayerPrefs.DeleteAll();
